@@ -1,0 +1,35 @@
+using System.Collections.Generic;
+
+namespace Common.FiniteStateMachine
+{
+    public class FSMConditions
+    {
+        private List<FSMCondition> conditions;
+
+        public FSMConditions()
+        {
+            conditions = new List<FSMCondition>();
+        }
+
+        public void AddState(FSMCondition p)
+        {
+            conditions.Add(p);
+        }
+
+        /// <summary>
+        /// True only when every condition is met; with no conditions added it is true.
+        /// </summary>
+        public bool StateReadyToChange
+        {
+            get
+            {
+                foreach (var condition in conditions)
+                {
+                    if (!condition.ConditionMet)
+                        return false;
+                }
+                return true;
+            }
+        }
+    }
+}
