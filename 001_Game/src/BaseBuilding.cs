@@ -114,14 +114,14 @@ namespace Game
       get { throw new NotImplementedException(); }
     }
     
-    public event EventHandler DrawOrderChanged;
+    public event EventHandler<EventArgs> DrawOrderChanged;
     
     public bool Visible
     {
       get { throw new NotImplementedException(); }
     }
     
-    public event EventHandler VisibleChanged;
+    public event EventHandler<EventArgs> VisibleChanged;
     
     public virtual void Update( GameTime gameTime )
     {
@@ -137,14 +137,14 @@ namespace Game
       get { throw new NotImplementedException(); }
     }
     
-    public event EventHandler EnabledChanged;
+    public event EventHandler<EventArgs> EnabledChanged;
     
     public int UpdateOrder
     {
       get { throw new NotImplementedException(); }
     }
 
-    public event EventHandler UpdateOrderChanged;
+    public event EventHandler<EventArgs> UpdateOrderChanged;
 
     public bool HitTest( MouseState mouseState, Ray mouseRay, out Vector3 crossPoint )
     {

@@ -147,7 +147,7 @@ namespace Game
             get { throw new NotImplementedException(); }
         }
 
-        public event EventHandler EnabledChanged;
+        public event EventHandler<EventArgs> EnabledChanged;
 
         public void Update(GameTime gameTime)
         {
@@ -167,7 +167,7 @@ namespace Game
             get { throw new NotImplementedException(); }
         }
 
-        public event EventHandler UpdateOrderChanged;
+        public event EventHandler<EventArgs> UpdateOrderChanged;
 
         #endregion
 

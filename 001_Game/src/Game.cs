@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Game.Panels;
@@ -14,6 +13,7 @@ using Game.GameObjects;
 using Game.GameObjects.Characters;
 using Game.GameObjects.Weapons;
 using Game.GameObjects.Tools;
+using MessageBox = Game.Panels.MessageBox;
 
 namespace Game
 {
@@ -171,7 +171,7 @@ namespace Game
             SetProjectionMatrix();
             base.Initialize();
             // Render state is only available once base.Initialize has created the graphics device.
-            GraphicsDevice.RenderState.MultiSampleAntiAlias = false;
+            GraphicsDevice.RasterizerState = new RasterizerState { MultiSampleAntiAlias = false };
             beetTheClock = new BeetTheClock(new TimeSpan(0, 10, 0));
             gun = new Shotgun();
 
@@ -522,10 +522,9 @@ namespace Game
         {
             // Depth and blending are reset every frame, because sprite drawing from the previous
             // frame can leave them changed.
-            RenderState state = GraphicsDevice.RenderState;
-            state.DepthBufferWriteEnable = true;
-            state.DepthBufferEnable = true;
-            state.AlphaBlendEnable = false;
+            GraphicsDevice state = GraphicsDevice;
+            state.DepthStencilState = DepthStencilState.Default;
+            state.BlendState = BlendState.Opaque;
             GraphicsDevice.Clear(Color.CornflowerBlue);
 
             // Outline passes run before the main draw and after-effects run after it, so that

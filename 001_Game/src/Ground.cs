@@ -113,7 +113,7 @@ namespace Game
             get { throw new NotImplementedException(); }
         }
 
-        public event EventHandler EnabledChanged;
+        public event EventHandler<EventArgs> EnabledChanged;
 
         public void Update(GameTime gameTime)
         {
@@ -124,7 +124,7 @@ namespace Game
             get { throw new NotImplementedException(); }
         }
 
-        public event EventHandler UpdateOrderChanged;
+        public event EventHandler<EventArgs> UpdateOrderChanged;
 
         public void Draw(GameTime gameTime)
         {
@@ -137,14 +137,14 @@ namespace Game
             get { throw new NotImplementedException(); }
         }
 
-        public event EventHandler DrawOrderChanged;
+        public event EventHandler<EventArgs> DrawOrderChanged;
 
         public bool Visible
         {
             get { throw new NotImplementedException(); }
         }
 
-        public event EventHandler VisibleChanged;
+        public event EventHandler<EventArgs> VisibleChanged;
         //do outlines
         public void BeforeDrawEffects(GameTime time)
         {

@@ -95,8 +95,6 @@ namespace Game
 
             int i;
 
-            RenderState renderState;
-
             public Bee(float rotX, float rotY, float rotZ, float S, int T)
             {
                 this.TT = T;
@@ -143,10 +141,6 @@ namespace Game
                     ++i;
                 }
 
-                renderState = model.GraphicsDevice.RenderState;
-                // This changes the device's point size for everything drawn afterwards.
-                renderState.PointSize = 5f;
-
                 // Order: place on the unit circle, scale, rotate, then move to the hive. The final
                 // offset lifts the bee 8 units and adds a per-bee shift.
                 Matrix wm = Matrix.Identity;
@@ -165,20 +159,24 @@ namespace Game
                 effect.Parameters["vLightDir"].SetValue(new Vector4(0.5f, 1f, 1.1f, 1f));
                 effect.Parameters["AmbientColor"].SetValue(new Vector4(0.92f, 0.92f, 0.1f, 1));
                 effect.CurrentTechnique = effect.Techniques["CelShadingAmbient"];
-                effect.Begin();
-
                 foreach (EffectPass pass in effect.CurrentTechnique.Passes)
                 {
-                    pass.Begin();
+                    pass.Apply();
                     model.GraphicsDevice.DrawUserPrimitives<VertexPositionColor>(PrimitiveType.PointList, point, 0, 1);
-                    pass.End();
                 }
-
-                effect.End();
             }
         }
 
         public override void Update(GameTime gameTime)
+        {
+        }
+
+        public override bool CanBeDeleted()
+        {
+            return true;
+        }
+
+        public override void Release()
         {
         }
 
@@ -192,10 +190,9 @@ namespace Game
                 it.Draw(gameTime, position);
             }
 
-            RenderState state = model.GraphicsDevice.RenderState;
-            state.DepthBufferWriteEnable = true;
-            state.DepthBufferEnable = true;
-            state.AlphaBlendEnable = false;
+            GraphicsDevice state = model.GraphicsDevice;
+            state.DepthStencilState = DepthStencilState.Default;
+            state.BlendState = BlendState.Opaque;
             Matrix wm = Matrix.Identity;
             if (isMouseOver)
             {

@@ -62,7 +62,7 @@ namespace Game
             get { throw new NotImplementedException(); }
         }
 
-        public event EventHandler EnabledChanged;
+        public event EventHandler<EventArgs> EnabledChanged;
 
         public void Update(GameTime gameTime)
         {
@@ -76,7 +76,7 @@ namespace Game
             get { throw new NotImplementedException(); }
         }
 
-        public event EventHandler UpdateOrderChanged;
+        public event EventHandler<EventArgs> UpdateOrderChanged;
 
         public void Draw(GameTime gameTime)
         {
@@ -91,14 +91,14 @@ namespace Game
             get { throw new NotImplementedException(); }
         }
 
-        public event EventHandler DrawOrderChanged;
+        public event EventHandler<EventArgs> DrawOrderChanged;
 
         public bool Visible
         {
             get { throw new NotImplementedException(); }
         }
 
-        public event EventHandler VisibleChanged;
+        public event EventHandler<EventArgs> VisibleChanged;
 
         #endregion
 

@@ -98,7 +98,7 @@ public class LayerManager : IUpdateable, ICustomDrawable
       get { throw new NotImplementedException(); }
     }
 
-    public event System.EventHandler EnabledChanged;
+    public event System.EventHandler<System.EventArgs> EnabledChanged;
 
     public void Update( GameTime gameTime )
     {
@@ -111,7 +111,7 @@ public class LayerManager : IUpdateable, ICustomDrawable
       get { throw new NotImplementedException(); }
     }
 
-    public event System.EventHandler UpdateOrderChanged;
+    public event System.EventHandler<System.EventArgs> UpdateOrderChanged;
 
     #endregion
 
@@ -130,14 +130,14 @@ public class LayerManager : IUpdateable, ICustomDrawable
       get { throw new NotImplementedException(); }
     }
 
-    public event System.EventHandler DrawOrderChanged;
+    public event System.EventHandler<System.EventArgs> DrawOrderChanged;
 
     public bool Visible
     {
       get { throw new NotImplementedException(); }
     }
 
-    public event System.EventHandler VisibleChanged;
+    public event System.EventHandler<System.EventArgs> VisibleChanged;
 
     #endregion
 

@@ -159,7 +159,7 @@ namespace Game
             get { return true; }
         }
 
-        public event EventHandler EnabledChanged;
+        public event EventHandler<EventArgs> EnabledChanged;
 
         #endregion
 
@@ -175,7 +175,7 @@ namespace Game
             get { return 0; }
         }
 
-        public event EventHandler UpdateOrderChanged;
+        public event EventHandler<EventArgs> UpdateOrderChanged;
 
         #endregion
 
@@ -210,7 +210,7 @@ namespace Game
 
         /// <summary>
         /// Shifts base quality by -2..+2 in fifths of MAX_SUSTAINABILITY (400 each), clamped
-        /// between POOR and GOLD. An average of 1300 falls in the fourth fifth, so +1.
+        /// between TOXIC and EXCELENT. An average of 1300 falls in the fourth fifth, so +1.
         /// </summary>
         public Constants.Quality GetProductQuality(double AvgSustainability, Constants.Quality BaseProductQuality)
         {
@@ -230,11 +230,11 @@ namespace Game
 
             int prod_n = (int)BaseProductQuality + bonusSustainability;
             
-            if (prod_n > (int)Constants.Quality.GOLD)
-                prod_n = (int)Constants.Quality.GOLD;
+            if (prod_n > (int)Constants.Quality.EXCELENT)
+                prod_n = (int)Constants.Quality.EXCELENT;
 
-            if (prod_n < (int)Constants.Quality.POOR)
-                prod_n = (int)Constants.Quality.POOR;
+            if (prod_n < (int)Constants.Quality.TOXIC)
+                prod_n = (int)Constants.Quality.TOXIC;
 
             return (Constants.Quality)prod_n;
         }

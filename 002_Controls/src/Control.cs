@@ -279,14 +279,14 @@ namespace Controls
             get { return isEnabled; }
         }
 
-        public event EventHandler EnabledChanged;
+        public event EventHandler<EventArgs> EnabledChanged;
 
         public int UpdateOrder
         {
             get { return 0; }
         }
 
-        public event EventHandler UpdateOrderChanged;
+        public event EventHandler<EventArgs> UpdateOrderChanged;
         /////////////
         /// IDRAWABLE
 
@@ -301,14 +301,14 @@ namespace Controls
             get { return 0; }
         }
 
-        public event EventHandler DrawOrderChanged;
+        public event EventHandler<EventArgs> DrawOrderChanged;
 
         public bool Visible
         {
             get { return true; }
         }
 
-        public event EventHandler VisibleChanged;
+        public event EventHandler<EventArgs> VisibleChanged;
 
         public void FireMouseRightClicked(Microsoft.Xna.Framework.Input.MouseState mouseState, Microsoft.Xna.Framework.Ray mouseRay, Microsoft.Xna.Framework.Vector3 crossPoint)
         {

@@ -69,7 +69,7 @@ namespace Controls
         /// </summary>
         public override void Draw(GameTime gameTime)
         {
-            RenderState state = graphicsDevice.RenderState;
+            GraphicsDevice state = graphicsDevice;
 
             CreateProjectionMatrix();
             CreateViewport();
@@ -82,27 +82,24 @@ namespace Controls
             graphicsDevice.Viewport = viewport;
             // Only the depth buffer is cleared, inside this viewport only, so the 2D interface
             // behind stays visible while the model still depth-tests against itself.
-            graphicsDevice.Clear(ClearOptions.DepthBuffer, Color.TransparentBlack, 1, 0);
+            graphicsDevice.Clear(ClearOptions.DepthBuffer, Color.Transparent, 1, 0);
 
             // Depth testing on and blending off are needed for the solid model; the same state is
             // left set afterwards.
-            state.DepthBufferWriteEnable = true;
-            state.DepthBufferEnable = true;
-            state.AlphaBlendEnable = false;
+            state.DepthStencilState = DepthStencilState.Default;
+            state.BlendState = BlendState.Opaque;
 
             DrawingRoutines.ToonDraw(model, projection, Matrix.Identity, world, DrawingRoutines.LightDirection, Color.White.ToVector4());
             
-            state.DepthBufferWriteEnable = true;
-            state.DepthBufferEnable = true;
-            state.AlphaBlendEnable = false;
+            state.DepthStencilState = DepthStencilState.Default;
+            state.BlendState = BlendState.Opaque;
 
             Rectangle screen = GetOnScreenPosition();
 
             graphicsDevice.Viewport = old;
 
-            state.DepthBufferWriteEnable = true;
-            state.DepthBufferEnable = true;
-            state.AlphaBlendEnable = false;
+            state.DepthStencilState = DepthStencilState.Default;
+            state.BlendState = BlendState.Opaque;
 
             base.Draw(gameTime);
         }

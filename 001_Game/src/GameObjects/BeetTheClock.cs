@@ -2,16 +2,13 @@ namespace Game.GameObjects
 {
     using System;
     using Common;
-    using Common.Helpers;
 
-    using Game.GameObjects.Interfaces;
-    using Game.Panels;
+    using global::Game.Panels;
 
     using Microsoft.Xna.Framework;
     using Microsoft.Xna.Framework.Content;
-    using Microsoft.Xna.Framework.GamerServices;
     using Microsoft.Xna.Framework.Graphics;
-    using Interfaces;
+    using Game = global::Game.Game;
 
     /// <summary>
     /// Countdown clock: when the time runs out, it shows the score and rank, then quits the game.
@@ -94,7 +91,7 @@ namespace Game.GameObjects
             }
         }
 
-        public event EventHandler EnabledChanged;
+        public event EventHandler<EventArgs> EnabledChanged;
 
         #endregion
 
@@ -125,7 +122,7 @@ namespace Game.GameObjects
             get { return 0; }
         }
 
-        public event EventHandler UpdateOrderChanged;
+        public event EventHandler<EventArgs> UpdateOrderChanged;
 
         #endregion
 
@@ -148,14 +145,14 @@ namespace Game.GameObjects
             get { return 0; }
         }
 
-        public event EventHandler DrawOrderChanged;
+        public event EventHandler<EventArgs> DrawOrderChanged;
 
         public bool Visible
         {
             get { return true; }
         }
 
-        public event EventHandler VisibleChanged;
+        public event EventHandler<EventArgs> VisibleChanged;
 
         #endregion
     }

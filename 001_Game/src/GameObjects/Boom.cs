@@ -1,6 +1,5 @@
 using System;
 using Common;
-using Game.GameObjects.Interfaces;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
@@ -61,10 +60,10 @@ namespace Game.GameObjects
         }
 
         public int DrawOrder { get { return 0; } }
-        public event EventHandler DrawOrderChanged;
+        public event EventHandler<EventArgs> DrawOrderChanged;
 
         public bool Visible { get { return true; } }
-        public event EventHandler VisibleChanged;
+        public event EventHandler<EventArgs> VisibleChanged;
 
         public void BeforeDrawEffects(GameTime time)
         {
@@ -84,7 +83,7 @@ namespace Game.GameObjects
         #region IGameObject Members
 
         public bool Enabled { get { return true; } }
-        public event EventHandler EnabledChanged;
+        public event EventHandler<EventArgs> EnabledChanged;
         #endregion
 
         #region IUpdateable Members
@@ -103,7 +102,7 @@ namespace Game.GameObjects
         }
 
         public int UpdateOrder { get { return 0; } }
-        public event EventHandler UpdateOrderChanged;
+        public event EventHandler<EventArgs> UpdateOrderChanged;
 
         #endregion
     }

@@ -42,7 +42,7 @@ namespace Game.GameObjects
             get { return true; }
         }
 
-        public event EventHandler EnabledChanged;
+        public event EventHandler<EventArgs> EnabledChanged;
 
         public void Update(GameTime gameTime)
         {
@@ -69,7 +69,7 @@ namespace Game.GameObjects
             get { return 0; }
         }
 
-        public event EventHandler UpdateOrderChanged;
+        public event EventHandler<EventArgs> UpdateOrderChanged;
 
         #endregion
 
@@ -102,14 +102,14 @@ namespace Game.GameObjects
             get { return 0; }
         }
 
-        public event EventHandler DrawOrderChanged;
+        public event EventHandler<EventArgs> DrawOrderChanged;
 
         public bool Visible
         {
             get { return true; }
         }
 
-        public event EventHandler VisibleChanged;
+        public event EventHandler<EventArgs> VisibleChanged;
         #endregion
     }
 }

@@ -78,7 +78,7 @@ namespace Game.GameObjects
         }
 
 
-        public event EventHandler EnabledChanged;
+        public event EventHandler<EventArgs> EnabledChanged;
 
         public void Update(GameTime gameTime)
         {
@@ -96,7 +96,7 @@ namespace Game.GameObjects
             get { throw new NotImplementedException(); }
         }
 
-        public event EventHandler UpdateOrderChanged;
+        public event EventHandler<EventArgs> UpdateOrderChanged;
 
         #endregion
 
@@ -134,14 +134,14 @@ namespace Game.GameObjects
             get { throw new NotImplementedException(); }
         }
 
-        public event EventHandler DrawOrderChanged;
+        public event EventHandler<EventArgs> DrawOrderChanged;
 
         public bool Visible
         {
             get { throw new NotImplementedException(); }
         }
 
-        public event EventHandler VisibleChanged;
+        public event EventHandler<EventArgs> VisibleChanged;
 
         #endregion
     }

@@ -1,5 +1,4 @@
 using Common;
-using Common.Handlers;
 using Curves;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
@@ -214,7 +213,7 @@ namespace Game.GameObjects
             get { return true; }
         }
 
-        public event System.EventHandler EnabledChanged;
+        public event System.EventHandler<System.EventArgs> EnabledChanged;
 
         public void Update(GameTime gameTime)
         {
@@ -274,7 +273,7 @@ namespace Game.GameObjects
             get { return 0; }
         }
 
-        public event EventHandler UpdateOrderChanged;
+        public event EventHandler<EventArgs> UpdateOrderChanged;
 
         /// <summary>
         /// Goes through all pieces, including disabled ones. Each piece is left to skip itself.
@@ -304,14 +303,14 @@ namespace Game.GameObjects
             get { return 0; }
         }
 
-        public event EventHandler DrawOrderChanged;
+        public event EventHandler<EventArgs> DrawOrderChanged;
 
         public bool Visible
         {
             get { return true; }
         }
 
-        public event EventHandler VisibleChanged;
+        public event EventHandler<EventArgs> VisibleChanged;
 
         #endregion Interfaces
     }

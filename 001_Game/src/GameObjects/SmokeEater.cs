@@ -43,7 +43,7 @@ namespace Game.GameObjects {
             }
         }
 
-        public event EventHandler EnabledChanged;
+        public event EventHandler<EventArgs> EnabledChanged;
 
 
         public void Update(GameTime gameTime) {
@@ -54,6 +54,6 @@ namespace Game.GameObjects {
             get { throw new NotImplementedException(); }
         }
 
-        public event EventHandler UpdateOrderChanged;
+        public event EventHandler<EventArgs> UpdateOrderChanged;
     }
 }

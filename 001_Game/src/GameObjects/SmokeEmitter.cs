@@ -30,7 +30,7 @@ namespace Game.GameObjects {
             SmokeController.Instance.SendSmokePiece(position);
         }
 
-        public event EventHandler EnabledChanged;
+        public event EventHandler<EventArgs> EnabledChanged;
 
         public void Update(GameTime gameTime) {
             timeToReleaseSmoke.Update(gameTime);
@@ -39,6 +39,6 @@ namespace Game.GameObjects {
             get { throw new NotImplementedException(); }
         }
 
-        public event EventHandler UpdateOrderChanged;
+        public event EventHandler<EventArgs> UpdateOrderChanged;
     }
 }

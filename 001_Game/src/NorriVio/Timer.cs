@@ -5,11 +5,6 @@ using Microsoft.Xna.Framework.Graphics;
 namespace NorriVio
 {
     /// <summary>
-    /// Callback run each time a Timer's interval passes.
-    /// </summary>
-    public delegate void OnAlarmAction();
-
-    /// <summary>
     /// Repeating alarm driven by game time; it starts disabled and does nothing until Enable is
     /// called.
     /// </summary>

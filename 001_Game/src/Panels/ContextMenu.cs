@@ -9,6 +9,7 @@ namespace Game.Panels
     using Microsoft.Xna.Framework.Content;
     using Microsoft.Xna.Framework.Graphics;
     using Microsoft.Xna.Framework.Input;
+    using Game = global::Game.Game;
 
     /// <summary>
     /// Radial pop-up menu: buttons fly out from the centre to points on a circle over

@@ -24,6 +24,11 @@ namespace Common
             this.enabled = false;
         }
 
+        public Notificator(TimeSpan alarmTime, EventHandler wakeUpAction)
+            : this(alarmTime, wakeUpAction, null)
+        {
+        }
+
         #region IUpdateable Members
 
         public bool Enabled
@@ -38,7 +43,7 @@ namespace Common
             }
         }
 
-        public event EventHandler EnabledChanged;
+        public event EventHandler<EventArgs> EnabledChanged;
 
         public void Update(GameTime gameTime)
         {
@@ -70,7 +75,7 @@ namespace Common
             }
         }
 
-        public event EventHandler UpdateOrderChanged;
+        public event EventHandler<EventArgs> UpdateOrderChanged;
 
         #endregion
     }

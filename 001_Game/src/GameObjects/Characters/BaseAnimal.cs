@@ -69,7 +69,7 @@ namespace Game.GameObjects.Characters
       get { return true; }
     }
 
-    public event EventHandler EnabledChanged;
+    public event EventHandler<EventArgs> EnabledChanged;
 
     public virtual void Update( GameTime gameTime )
     {
@@ -91,7 +91,7 @@ namespace Game.GameObjects.Characters
       get { throw new Exception( "Not implemented" ); }
     }
 
-    public event EventHandler UpdateOrderChanged;
+    public event EventHandler<EventArgs> UpdateOrderChanged;
 
     public virtual void BeforeDrawEffects( GameTime time )
     {
@@ -113,14 +113,14 @@ namespace Game.GameObjects.Characters
       get { return 0; }
     }
 
-    public event EventHandler DrawOrderChanged;
+    public event EventHandler<EventArgs> DrawOrderChanged;
 
     public bool Visible
     {
       get { throw new Exception( "Not implemented yet" ); }
     }
 
-    public event EventHandler VisibleChanged;
+    public event EventHandler<EventArgs> VisibleChanged;
 
     public float RotationY
     {
@@ -173,7 +173,7 @@ namespace Game.GameObjects.Characters
       get { throw new NotImplementedException(); }
     }
 
-    event EventHandler IUpdateable.EnabledChanged
+    event EventHandler<EventArgs> IUpdateable.EnabledChanged
     {
       add { throw new NotImplementedException(); }
       remove { throw new NotImplementedException(); }
@@ -189,7 +189,7 @@ namespace Game.GameObjects.Characters
       get { throw new NotImplementedException(); }
     }
 
-    event EventHandler IUpdateable.UpdateOrderChanged
+    event EventHandler<EventArgs> IUpdateable.UpdateOrderChanged
     {
       add { throw new NotImplementedException(); }
       remove { throw new NotImplementedException(); }
@@ -224,7 +224,7 @@ namespace Game.GameObjects.Characters
       get { throw new NotImplementedException(); }
     }
 
-    event EventHandler IDrawable.DrawOrderChanged
+    event EventHandler<EventArgs> IDrawable.DrawOrderChanged
     {
       add { throw new NotImplementedException(); }
       remove { throw new NotImplementedException(); }
@@ -235,7 +235,7 @@ namespace Game.GameObjects.Characters
       get { throw new NotImplementedException(); }
     }
 
-    event EventHandler IDrawable.VisibleChanged
+    event EventHandler<EventArgs> IDrawable.VisibleChanged
     {
       add { throw new NotImplementedException(); }
       remove { throw new NotImplementedException(); }

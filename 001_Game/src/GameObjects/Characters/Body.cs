@@ -3,7 +3,7 @@ using NorriVio;
 using Microsoft.Xna.Framework;
 
 namespace Game.GameObjects.Characters {
-    internal interface IBody {
+    internal interface IBody : Common.IGameObject {
         Vector3 WorldPosition { get; set; }
         Vector3 WorldPosition2D { get; }
         float WalkSpeed { get; }

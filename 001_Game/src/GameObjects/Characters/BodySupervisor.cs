@@ -164,13 +164,13 @@ namespace Game.GameObjects.Characters {
             get { throw new NotImplementedException(); }
         }
 
-        public event EventHandler EnabledChanged;
+        public event EventHandler<EventArgs> EnabledChanged;
 
         public int UpdateOrder {
             get { throw new NotImplementedException(); }
         }
 
-        public event EventHandler UpdateOrderChanged;
+        public event EventHandler<EventArgs> UpdateOrderChanged;
 
         public void BeforeDrawEffects(GameTime time) {
 
@@ -194,12 +194,12 @@ namespace Game.GameObjects.Characters {
             get { throw new NotImplementedException(); }
         }
 
-        public event EventHandler DrawOrderChanged;
+        public event EventHandler<EventArgs> DrawOrderChanged;
 
         public bool Visible {
             get { throw new NotImplementedException(); }
         }
 
-        public event EventHandler VisibleChanged;
+        public event EventHandler<EventArgs> VisibleChanged;
     }
 }

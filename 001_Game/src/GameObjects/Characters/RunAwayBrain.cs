@@ -1,9 +1,6 @@
 namespace Game.GameObjects.Characters
 {
     using Common;
-    using Common.AI;
-    using Common.Helpers;
-    using Game.GameObjects.Interfaces;
 
     using Microsoft.Xna.Framework;
     using Microsoft.Xna.Framework.Graphics;
@@ -13,5 +10,9 @@ namespace Game.GameObjects.Characters
     /// </summary>
     internal class RunawayBrain : BaseBrain
     {
+        protected override string SelectNextState(IBody body)
+        {
+            return CurrentBrainAction;
+        }
     }
 }

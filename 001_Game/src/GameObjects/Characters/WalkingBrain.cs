@@ -1,6 +1,5 @@
 using System;
 using Microsoft.Xna.Framework;
-using Common.Handlers;
 using Common;
 using NorriVio;
 

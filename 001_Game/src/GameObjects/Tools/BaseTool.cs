@@ -44,28 +44,28 @@ namespace Game.GameObjects.Tools
             get { throw new NotImplementedException(); }
         }
 
-        public event EventHandler EnabledChanged;
+        public event EventHandler<EventArgs> EnabledChanged;
 
         public int UpdateOrder
         {
             get { throw new NotImplementedException(); }
         }
 
-        public event EventHandler UpdateOrderChanged;
+        public event EventHandler<EventArgs> UpdateOrderChanged;
 
         public int DrawOrder
         {
             get { throw new NotImplementedException(); }
         }
 
-        public event EventHandler DrawOrderChanged;
+        public event EventHandler<EventArgs> DrawOrderChanged;
 
         public bool Visible
         {
             get { throw new NotImplementedException(); }
         }
 
-        public event EventHandler VisibleChanged;
+        public event EventHandler<EventArgs> VisibleChanged;
 
         /// <summary>
         /// Outline hooks do nothing for tools.

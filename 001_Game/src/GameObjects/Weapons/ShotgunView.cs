@@ -58,7 +58,7 @@ namespace Game.GameObjects.Weapons
             get { return true; }
         }
 
-        public event EventHandler EnabledChanged;
+        public event EventHandler<EventArgs> EnabledChanged;
 
         #endregion
 
@@ -176,7 +176,7 @@ namespace Game.GameObjects.Weapons
             get { return 0; }
         }
 
-        public event EventHandler UpdateOrderChanged;
+        public event EventHandler<EventArgs> UpdateOrderChanged;
 
         #endregion
 
@@ -211,14 +211,14 @@ namespace Game.GameObjects.Weapons
             get { return 0; }
         }
 
-        public event EventHandler DrawOrderChanged;
+        public event EventHandler<EventArgs> DrawOrderChanged;
 
         public bool Visible
         {
             get { return true; }
         }
 
-        public event EventHandler VisibleChanged;
+        public event EventHandler<EventArgs> VisibleChanged;
 
         #endregion
 

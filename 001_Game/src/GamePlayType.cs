@@ -1,0 +1,9 @@
+namespace Game
+{
+    public enum GamePlayType
+    {
+        Campaign,
+        FreePlay,
+        BeetTheTime
+    }
+}

@@ -1,0 +1,7 @@
+namespace Game
+{
+    public enum GunType
+    {
+        Shotgun
+    }
+}

@@ -1,0 +1,18 @@
+using Controls;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.Graphics;
+
+namespace Game
+{
+    public interface IController
+    {
+        void SetModel(IModel model);
+        LayerManager LayerManager { get; }
+        float Random { get; }
+        ToolBoxState ToolBoxState { get; set; }
+        void ShowControl(Control control, LayerID layer);
+        void HideControl(Control control, LayerID layer);
+        void ClosePanel(Control control, LayerID layer);
+        void LoadContent(GraphicsDevice device, ContentManager content);
+    }
+}

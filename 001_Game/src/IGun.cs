@@ -1,0 +1,12 @@
+using Microsoft.Xna.Framework;
+
+namespace Game
+{
+    public interface IGun
+    {
+        bool IsReadyToShot { get; }
+        void Shot(Ray shotRay);
+        void Reload();
+        void Update(GameTime gameTime);
+    }
+}

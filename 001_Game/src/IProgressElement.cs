@@ -1,0 +1,10 @@
+using Microsoft.Xna.Framework;
+
+namespace Game
+{
+    public interface IProgressElement
+    {
+        void Update(GameTime gameTime);
+        bool Finished { get; }
+    }
+}
