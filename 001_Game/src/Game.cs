@@ -91,7 +91,7 @@ namespace Game
 
             //инициализация графической компоненты
             graphics = new GraphicsDeviceManager(this);
-            Content.RootDirectory = "Content";
+            Content = new ContentLoader(Services, "Content");
 
             // The back buffer size is forced again when the device is created, so the device
             // always uses currentResolution even if the preferred sizes are changed later.
@@ -105,7 +105,10 @@ namespace Game
             currentResolution = new Microsoft.Xna.Framework.Point(ScreenWidth, ScreenHeight);
             graphics.PreferredBackBufferWidth = currentResolution.X;
             graphics.PreferredBackBufferHeight = currentResolution.Y;
-            graphics.IsFullScreen = true;
+            // A borderless window of the game's size stands for full screen, which an X server
+            // with no window manager (Xvfb) does not grant.
+            graphics.IsFullScreen = false;
+            Window.IsBorderless = true;
         }
 
         private void LoadBuildingClasses()

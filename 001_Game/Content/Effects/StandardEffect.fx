@@ -1,0 +1,1 @@
+CelShader.fx

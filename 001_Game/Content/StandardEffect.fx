@@ -1,0 +1,1 @@
+Effects/CelShader.fx
