@@ -234,8 +234,11 @@ namespace FiniteStateMachine
 					a = t;
                 }
             }
-			// If nothing matches, a is null, and Traverse(FSMTransition) dereferences it before
-			// any check.
+			if (a == null)
+			{
+				Exception e = new Exception("You cannot " + Action + "when " + Name + " is " + currentState.Name);
+				throw (e);
+			}
 			Traverse(a);
 		}
 
