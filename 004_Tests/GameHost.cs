@@ -15,20 +15,29 @@ namespace Tests
     {
         private static readonly BlockingCollection<Action> work = new BlockingCollection<Action>();
 
-        static GameHost()
+        private static bool started;
+
+        private static void Start()
         {
+            BlockingCollection<Action> queue = work;
             Thread thread = new Thread(() =>
             {
-                foreach (Action action in work.GetConsumingEnumerable())
+                foreach (Action action in queue.GetConsumingEnumerable())
                     action();
             });
             thread.IsBackground = true;
             thread.Start();
+            started = true;
             Run(game => game.RunOneFrame());
         }
 
         public static void Run(Action<Game.Game> action)
         {
+            lock (work)
+            {
+                if (!started)
+                    Start();
+            }
             Exception error = null;
             ManualResetEventSlim done = new ManualResetEventSlim();
             work.Add(() =>
