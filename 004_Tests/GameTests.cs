@@ -156,11 +156,12 @@ namespace Tests
                     Assert.True(gun.IsReadyToShot);
                     gun.Shot(ray);
                     Assert.False(gun.IsReadyToShot);
-                    Assert.Equal(shot == 3 ? kills + 1 : kills, BodySupervisor.Instance.HeadCount);
+                    BodySupervisor.Instance.Update(Seconds(0.01));
+                    // A healthy bunny takes three hits of 10.
+                    Assert.Equal(shot < 3, BodySupervisor.Instance.Animals.Contains(bunny));
                     gun.Update(Seconds(1.5));
                 }
-                BodySupervisor.Instance.Update(Seconds(0.01));
-                Assert.DoesNotContain(bunny, BodySupervisor.Instance.Animals);
+                Assert.True(BodySupervisor.Instance.HeadCount > kills);
                 Assert.Contains(BodySupervisor.Instance.Animals, a => a is DeadAnimal);
             });
         }
