@@ -296,19 +296,29 @@ namespace Tests
             GameHost.Run(game =>
             {
                 SmokeController smoke = SmokeController.Instance;
+                PieceOfSmoke[] pieces = Field<PieceOfSmoke[]>(smoke, "smoke");
                 int sustainability = ResourceController.Instance.Sustainability;
+                int active = smoke.ActiveSmokePieces;
+                bool[] wasEnabled = pieces.Select(p => p.Enabled).ToArray();
                 smoke.SendSmokePiece(new Vector3(0, 0, 0));
                 Assert.Equal(sustainability - 3, ResourceController.Instance.Sustainability);
-                Assert.Equal(1, smoke.ActiveSmokePieces);
+                Assert.Equal(active + 1, smoke.ActiveSmokePieces);
+                PieceOfSmoke piece = pieces.Where((p, i) => p.Enabled && !wasEnabled[i]).Single();
+
+                for (int i = 0; i < 200 && piece.SmokePieceMode == SmokePieceMode.GOING_UP; i++)
+                    smoke.Update(Seconds(0.1));
+                Assert.Equal(SmokePieceMode.FLOATING, piece.SmokePieceMode);
+                Assert.True(piece.Position.Y > 100, "rose: " + piece.Position);
+
                 SmokeEater eater = new SmokeEater(new Vector3(50, 0, 50), TimeSpan.FromMilliseconds(100));
                 eater.Enabled = true;
-                for (int i = 0; i < 400 && smoke.ActiveSmokePieces > 0; i++)
+                for (int i = 0; i < 1000 && smoke.ActiveSmokePieces > 0; i++)
                 {
                     smoke.Update(Seconds(0.1));
                     eater.Update(Seconds(0.1));
                 }
                 Assert.Equal(0, smoke.ActiveSmokePieces);
-                Assert.Equal(sustainability, ResourceController.Instance.Sustainability);
+                Assert.Equal(sustainability + 3 * active, ResourceController.Instance.Sustainability);
             });
         }
     }

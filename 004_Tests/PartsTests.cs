@@ -91,10 +91,10 @@ namespace Tests
                 Assert.Contains(control, GameTests.OnLayer(game, LayerID.Tip));
 
                 game.LayerManager.CaptureMouse(LayerID.Cursor);
-                GameTests.Click(game, 10, 10);
+                GameTests.Click(game, 900, 700);
                 Assert.Equal(0, clicks);
                 game.LayerManager.ReleaseCaptureMouse(LayerID.Cursor);
-                GameTests.Click(game, 10, 10);
+                GameTests.Click(game, 900, 700);
                 Assert.Equal(1, clicks);
 
                 Controller.Instance.HideControl(control, LayerID.Tip);

@@ -37,7 +37,6 @@ namespace Game
     
     public override void Release()
     {
-      throw new NotImplementedException(  );
     }
     #endregion
   }

@@ -15,6 +15,7 @@ namespace Game.GameObjects {
         public SmokeEmitter(Vector3 position) {
             this.position = position;
             timeToReleaseSmoke = new Notificator(new TimeSpan(0, 0, 0, 0, 200), ReleaseSmokePiece);
+            timeToReleaseSmoke.Enabled = enabled;
         }
 
         public bool Enabled {
