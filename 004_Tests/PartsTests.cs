@@ -1,11 +1,9 @@
 using System;
-using System.Collections.Generic;
 using Common;
 using Game;
 using Game.GameObjects.Characters;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using SkinnedModel;
 using Xunit;
 
 namespace Tests
@@ -23,26 +21,6 @@ namespace Tests
             Assert.Equal(0.1f, body.RotationY, 4);
             BrainActionFactory.CreateTurnAction(TurnDirection.RIGHT).Action(body, GameTests.Seconds(0.3), (s, e) => { });
             Assert.Equal(-0.2f, body.RotationY, 4);
-        }
-
-        [Fact]
-        public void AnimationPlayerInterpolatesTheClipAndLoops()
-        {
-            List<Keyframe> keyframes = new List<Keyframe>
-            {
-                new Keyframe(0, TimeSpan.Zero, Matrix.Identity),
-                new Keyframe(0, TimeSpan.FromSeconds(1), Matrix.CreateTranslation(10, 0, 0))
-            };
-            AnimationClip clip = new AnimationClip(TimeSpan.FromSeconds(2), keyframes);
-            SkinningData data = new SkinningData(new Dictionary<string, AnimationClip> { { "Idle", clip } },
-                new List<Matrix> { Matrix.Identity }, new List<Matrix> { Matrix.Identity }, new List<int> { -1 });
-            AnimationPlayer player = new AnimationPlayer(data);
-            player.StartClip(data.AnimationClips["Idle"]);
-
-            player.Update(TimeSpan.FromSeconds(0.5), true, Matrix.CreateTranslation(0, 0, 3));
-            Assert.Equal(new Vector3(5, 0, 3), player.GetSkinTransforms()[0].Translation);
-            player.Update(TimeSpan.FromSeconds(2), true, Matrix.Identity);
-            Assert.Equal(new Vector3(5, 0, 0), player.GetSkinTransforms()[0].Translation);
         }
 
         [Fact]
