@@ -1,6 +1,4 @@
 using Controls;
-using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.Graphics;
 
 namespace Game
 {
@@ -13,6 +11,5 @@ namespace Game
         void ShowControl(Control control, LayerID layer);
         void HideControl(Control control, LayerID layer);
         void ClosePanel(Control control, LayerID layer);
-        void LoadContent(GraphicsDevice device, ContentManager content);
     }
 }

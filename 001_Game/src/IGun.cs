@@ -6,7 +6,6 @@ namespace Game
     {
         bool IsReadyToShot { get; }
         void Shot(Ray shotRay);
-        void Reload();
         void Update(GameTime gameTime);
     }
 }

@@ -7,7 +7,6 @@ namespace Game
     public interface ILayer : IGameObject
     {
         bool DispatchMouseAction(MouseState mouseState, Ray mouseRay);
-        bool IsCelShaded();
         void CaptureMouse();
         void ReleaseCaptureMouse();
         bool IsMouseCaptured { get; }

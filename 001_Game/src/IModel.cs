@@ -1,4 +1,3 @@
-using System;
 using Common;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
@@ -10,14 +9,14 @@ namespace Game
     /// <summary>
     /// The game as the rest of the program sees it.
     /// </summary>
-    public interface IModel : IDisposable
+    public interface IModel
     {
         Point CurrentResolution { get; }
         ContentManager Content { get; }
         GraphicsDevice GraphicsDevice { get; }
         Matrix ProjectionMatrix { get; }
         Matrix ViewMatrix { get; }
-        LayerManager LayerManager { get; set; }
+        LayerManager LayerManager { get; }
         Camera Camera { get; }
         int Health { get; set; }
         Point PanelPosition(int width, int height);
