@@ -157,7 +157,7 @@ namespace Tests
         }
 
         [Fact]
-        public void BuildingsPanelListsTheClassesTipsTheirNamesExplainsRefusalsAndCloses()
+        public void BuildingsPanelListsTheClassesTipsTheirNamesExplainsRefusalsPicksAndCloses()
         {
             GameHost.Run(game =>
             {
@@ -190,6 +190,14 @@ namespace Tests
                 game.RunOneFrame();
                 Assert.Empty(GameTests.OnLayer(game, LayerID.BuildingsPanel));
                 Assert.Equal(ToolBoxState.HAND, Controller.Instance.ToolBoxState);
+
+                Controller.Instance.ShowControl(panel, LayerID.BuildingsPanel);
+                game.RunOneFrame();
+                Rectangle first = entries.First().GetOnScreenPosition();
+                Click(panel, first.X + 2, first.Y + 2);
+                game.RunOneFrame();
+                Assert.Empty(GameTests.OnLayer(game, LayerID.BuildingsPanel));
+                Assert.Same(entries.First().Tag, Controller.Instance.SelectedBuildingClass);
                 buildings.GetBuildingClasses().RemoveAll(c => c is LockedClass);
             });
         }
@@ -328,6 +336,10 @@ namespace Tests
                 Assert.Equal(MathHelper.PiOver2, GameTests.Field<float>(farmer, "rollAngle"), 3);
                 farmer.Update(GameTests.Seconds(1));
                 Assert.Equal(new Vector3(10, 0, 0), GameTests.Field<Vector3>(farmer, "position"));
+                // Facing -Z is a quarter turn away: a quarter second turns 0.5 rad toward it.
+                farmer.SetDestinationPosition(new Vector3(10, 0, -10));
+                farmer.Update(GameTests.Seconds(0.25));
+                Assert.Equal(MathHelper.PiOver2 + 0.5f, GameTests.Field<float>(farmer, "rollAngle"), 3);
                 farmer.Draw(GameTests.Seconds(0.01), game.ProjectionMatrix, game.ViewMatrix);
             });
         }

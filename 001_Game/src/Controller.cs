@@ -14,6 +14,7 @@ namespace Game
         private IModel model;
         private Random random;
         private ToolBoxState toolBoxState;
+        private BuildingClass selectedBuildingClass;
 
         private Controller()
         {
@@ -55,6 +56,12 @@ namespace Game
         {
             get { return toolBoxState; }
             set { toolBoxState = value; }
+        }
+
+        public BuildingClass SelectedBuildingClass
+        {
+            get { return selectedBuildingClass; }
+            set { selectedBuildingClass = value; }
         }
 
         public void ShowControl(Control control, LayerID layer)

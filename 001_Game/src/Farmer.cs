@@ -36,6 +36,11 @@ namespace Game
             walkTarget = dstPosition - position;
             walkTarget.Normalize();
             targetRollAngle = MathUtils.GetAngle(walkTarget, Vector3.UnitZ);
+            // The angle is mirrored when walking toward negative X.
+            if (walkTarget.X < 0)
+            {
+                targetRollAngle = -targetRollAngle;
+            }
         }
         public void LodaContent(ContentManager content)
         {
@@ -52,18 +57,16 @@ namespace Game
             {
                 return;
             }
-            // Rolling only snaps to the target angle once a single frame's turn (2 rad/s) would
-            // overshoot it.
+            // Turns 2 rad/s the short way round, and snaps to the target angle once a single
+            // frame's turn would overshoot it.
             float targetRoll = RollingSpeed * seconds;
             if (targetRoll > delta)
             {
                 rollAngle = targetRollAngle;
             }
-
-            // The angle is mirrored when walking toward negative X.
-            if (walkTarget.X < 0)
+            else
             {
-                rollAngle = -targetRollAngle;
+                rollAngle = MathHelper.WrapAngle(rollAngle + (MathHelper.WrapAngle(targetRollAngle - rollAngle) < 0 ? -targetRoll : targetRoll));
             }
         }
         public void Update(GameTime gameTime)

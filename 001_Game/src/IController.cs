@@ -8,6 +8,7 @@ namespace Game
         LayerManager LayerManager { get; }
         float Random { get; }
         ToolBoxState ToolBoxState { get; set; }
+        BuildingClass SelectedBuildingClass { get; set; }
         void ShowControl(Control control, LayerID layer);
         void HideControl(Control control, LayerID layer);
         void ClosePanel(Control control, LayerID layer);

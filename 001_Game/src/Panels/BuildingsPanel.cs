@@ -136,9 +136,7 @@ namespace Game.Panels
                 if (count == RowLimit)
                 {
                     count = 0;
-                    // Later rows start at 100, not at the first row's 80, so they are shifted
-                    // right.
-                    x = 100;
+                    x = 80;
                     y += btn.Height + 20;
                 }
             }
@@ -164,11 +162,17 @@ namespace Game.Panels
             BuildingClass bClass = (BuildingClass)btn.Tag;
 
             String errorMessage;
-            // Only the failure case is handled here; a class that can be built shows no message.
+            // A class that can be built is picked and the panel closes; otherwise the reason is
+            // shown.
             if (!bClass.CanBeBuilt(out errorMessage))
             {
                 MessageBox box = new MessageBox(errorMessage, null, MessageBoxButtons.Ok);
                 box.Show();
+            }
+            else
+            {
+                ctrl.SelectedBuildingClass = bClass;
+                ctrl.ClosePanel(this, LayerID.BuildingsPanel);
             }
         }
     }

@@ -171,14 +171,14 @@ namespace Game.Panels
 
             if (animationInProgress)
             {
-                animationTime += t.ElapsedGameTime.Milliseconds;
+                animationTime = Math.Min(animationTime + t.ElapsedGameTime.Milliseconds, ANIMATION_TIME);
 
                 int i = 0;
                 foreach (Control button in currentChildren)
                 {
                     // Linear interpolation; at 100 ms the button is halfway to its offset and half
-                    // its size. The last frame may go past the final size, since animationTime can
-                    // exceed ANIMATION_TIME.
+                    // its size. The last frame ends on the final size, since animationTime stops at
+                    // ANIMATION_TIME.
                     button.Left = (int)(O.X + finalButtonsPosition[i].X * ((float)animationTime / ANIMATION_TIME));
                     button.Top = (int)(O.Y + finalButtonsPosition[i].Y * ((float)animationTime / ANIMATION_TIME));
                     button.Width = (int)(finalButtonsPosition[i].Width * ((float)animationTime / ANIMATION_TIME));

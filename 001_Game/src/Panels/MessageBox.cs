@@ -123,6 +123,7 @@ namespace Game.Panels
       // Removal goes through the deferred list, so the box is still present while the handler runs
       // and the event fires.
       model.LayerManager.RemoveGameObject( this, LayerID.Modal );
+      spriteBatch.Dispose();
       if (MessageBoxClosed!=null)
       {
         MessageBoxClosed(this,MessageBoxResults.No);
@@ -132,6 +133,7 @@ namespace Game.Panels
     void yesButton_MouseClicked( object sender, MouseState mouseState, Ray mouseRay, Vector3 crossPoint )
     {
       model.LayerManager.RemoveGameObject( this, LayerID.Modal );
+      spriteBatch.Dispose();
       if (MessageBoxClosed!=null)
       {
         MessageBoxClosed(this,MessageBoxResults.Yes);
@@ -141,6 +143,7 @@ namespace Game.Panels
     void okButton_MouseClicked( object sender, MouseState mouseState, Ray mouseRay, Vector3 crossPoint )
     {
       model.LayerManager.RemoveGameObject( this, LayerID.Modal );
+      spriteBatch.Dispose();
       if (MessageBoxClosed!=null)
       {
         MessageBoxClosed(this,MessageBoxResults.Ok);

@@ -199,8 +199,10 @@ namespace Game.GameObjects.Weapons
         public void Draw(GameTime gameTime)
         {
             // The light direction is brought into view space, because the weapon is drawn with an
-            // identity-based view.
-            Vector4 lightDirection = Vector4.Transform(DrawingRoutines.LightDirection, Matrix.Invert(Game.Instance.ViewMatrix));
+            // identity-based view; only the view's rotation applies to a direction.
+            Matrix viewRotation = Game.Instance.ViewMatrix;
+            viewRotation.Translation = Vector3.Zero;
+            Vector4 lightDirection = Vector4.Transform(DrawingRoutines.LightDirection, viewRotation);
 
             DrawingRoutines.DrawInterior(_handModel, _projection, _view, _hand_world, lightDirection);
             DrawingRoutines.DrawInterior(_shotgunModel, _projection, _view, _gun_world, lightDirection);
