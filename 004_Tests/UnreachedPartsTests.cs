@@ -103,6 +103,13 @@ namespace Tests
                 Click(container, arrow.X + 5, arrow.Y + 5);
                 Click(container, 10, 10);
                 Assert.Equal(new[] { "item0", "item2", "item3", "item4" }, clicked);
+
+                // Less than a page: the arrows' row is left out once, not on every frame.
+                ScrolledContainer shortList = new ScrolledContainer(batch, Texture(game, 30, 30), Texture(game, 30, 30), 2, true);
+                shortList.AddChild(new Button(batch, Texture(game, 100, 40), Texture(game, 100, 40)));
+                shortList.Update(GameTests.Seconds(0.01));
+                shortList.Update(GameTests.Seconds(0.01));
+                Assert.Equal(90, shortList.Height);
             });
         }
 

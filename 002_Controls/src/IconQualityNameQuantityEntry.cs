@@ -35,10 +35,9 @@ namespace Controls
             Label name = new Label(device, font);
             // The name starts after two 50-pixel icons with 10-pixel gaps: 2*10 + 2*50 = 120.
             name.Left = 2 * PADDING + ICON_WIDTH*2;
-            // This Height is read before Text is set, so it is 0 and Top becomes 25, not centered
-            // in the 50-pixel row.
-            name.Top = 25 - name.Height / 2;
             name.Text = Name;
+            // Text is set first, so the name is centered on y = 25 in the 50-pixel row.
+            name.Top = 25 - name.Height / 2;
 
             int nQLeft = 2 * PADDING + ICON_WIDTH * 2 + MAX_NAME_LABEL_WIDTH;
             Label nQuantity = new Label(device, font);

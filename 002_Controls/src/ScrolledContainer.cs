@@ -285,7 +285,8 @@ public override void Update(GameTime t)
     //If we do not have enough children to begin scrolling, we dont need scrolling buttons
     if (arrowsEnabled && itemsPerPage > childrenOnList)
     {
-        this.Height -= leftButton.Height;
+        //Arrows sit at the bottom, so ending at their top leaves their row out, however often it runs.
+        this.Height = leftButton.Top;
     }
 
     //This is needed to update page position.
