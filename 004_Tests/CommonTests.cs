@@ -52,6 +52,14 @@ namespace Tests
             Vector3 middle = curve.GetPointAtNormalizedDistance(0.5f);
             Assert.Equal(10f, middle.X, 1);
             Assert.InRange(middle.Y, 5.1f, 10f);
+
+            // Evenly spaced points on a line: the straight run from (5, 0) to (15, 0).
+            Curver straight = new Curver();
+            straight.AddPointAndKeepRest(new Vector3(0, 0, 0));
+            straight.AddPointAndKeepRest(new Vector3(10, 0, 0));
+            straight.AddPointAndKeepRest(new Vector3(20, 0, 0));
+            Assert.Equal(10f, straight.CurveLength, 3);
+            Assert.Equal(7.5f, straight.GetPointAtNormalizedDistance(0.25f).X, 2);
         }
 
         [Fact]

@@ -237,7 +237,7 @@ namespace Common
         /// <param name="model">Model to draw</param>
         /// <param name="Projection">Projection matrix</param>
         /// <param name="View">View matrix</param>
-        public static void DrawMainTerrainMesh(Model model, Matrix Projection, Matrix View, Texture2D texSnow, Texture2D texDirt, Texture2D texGrass, Vector4 vector4)
+        public static void DrawMainTerrainMesh(Model model, Matrix Projection, Matrix View, Texture2D texSnow, Texture2D texDirt, Texture2D texGrass, Vector4 lightDirection)
         {
             Matrix[] boneTransforms = new Matrix[model.Bones.Count];
             model.CopyAbsoluteBoneTransformsTo(boneTransforms);

@@ -262,11 +262,14 @@ namespace Curves
 			}
 			/// <summary>
 			/// Antiderivative of the square root of getPoly, so getInt(t)-getInt(0) is the arc
-			/// length up to t. It divides by c1, so a straight segment (a zero) gives NaN or
-			/// infinity.
+			/// length up to t. A straight segment (a zero) has the constant speed |b|.
 			/// </summary>
 			protected float getInt(float t)
 			{
+				if (c1 == 0)
+				{
+					return ((float)Math.Sqrt(c3) * t);
+				}
 
 				return (((2 * c1 * t + c2) * (float)Math.Sqrt(getPoly(t))) / (4 * c1) - (delta / (8 * c1 * (float)Math.Sqrt(c1))) * (float)Math.Log(Math.Abs(2 * (Math.Sqrt(c1 * getPoly(t))) + 2 * c1 * t + c2)));
 			}

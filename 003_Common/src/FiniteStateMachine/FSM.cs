@@ -179,7 +179,7 @@ namespace FiniteStateMachine
 			if (a == null)
 			{
 				// The message has no spaces around "when".
-				Exception e = new Exception("You cannot " + Condition + "when" + Name + " is " + currentState.Name);
+				Exception e = new Exception("You cannot " + Condition + "when" + Name + " is " + s.Name);
 				throw (e);
 			}
 			s.RemoveOutput(a);
@@ -211,9 +211,8 @@ namespace FiniteStateMachine
 				throw (e);
 			}
 
-			// The state comes from the passed transition itself; the match found in the loop only
-			// checks that such a name is allowed from here.
-			currentState = Action.Traverse();
+			// The state comes from the current state's own transition of that name.
+			currentState = a.Traverse();
 		}
 
 		public void Traverse(String Action)
