@@ -66,7 +66,7 @@ namespace Game
             }
             else
             {
-                rollAngle = MathHelper.WrapAngle(rollAngle + (MathHelper.WrapAngle(targetRollAngle - rollAngle) < 0 ? -targetRoll : targetRoll));
+                rollAngle = MathHelper.WrapAngle(rollAngle + Math.Sign(MathHelper.WrapAngle(targetRollAngle - rollAngle)) * targetRoll);
             }
         }
         public void Update(GameTime gameTime)
