@@ -336,7 +336,7 @@ namespace Tests
             GameHost.Run(game =>
             {
                 Farmer farmer = new Farmer();
-                farmer.LodaContent(game.Content);
+                farmer.LoadContent(game.Content);
                 farmer.SetDestinationPosition(new Vector3(10, 0, 0));
                 farmer.Update(GameTests.Seconds(1));
                 Assert.Equal(new Vector3(6, 0, 0), GameTests.Field<Vector3>(farmer, "position"));

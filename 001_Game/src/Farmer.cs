@@ -42,7 +42,7 @@ namespace Game
                 targetRollAngle = -targetRollAngle;
             }
         }
-        public void LodaContent(ContentManager content)
+        public void LoadContent(ContentManager content)
         {
             mdlFarmer = content.Load<Model>("farmer");
             fxStandardEffect = content.Load<Effect>("StandardEffect");
@@ -59,21 +59,20 @@ namespace Game
             }
             // Turns 2 rad/s the short way round, and snaps to the target angle once a single
             // frame's turn would overshoot it.
-            float targetRoll = RollingSpeed * seconds;
-            if (targetRoll > delta)
+            float rollStep = RollingSpeed * seconds;
+            if (rollStep > delta)
             {
                 rollAngle = targetRollAngle;
             }
             else
             {
-                rollAngle = MathHelper.WrapAngle(rollAngle + Math.Sign(MathHelper.WrapAngle(targetRollAngle - rollAngle)) * targetRoll);
+                rollAngle = MathHelper.WrapAngle(rollAngle + Math.Sign(MathHelper.WrapAngle(targetRollAngle - rollAngle)) * rollStep);
             }
         }
         public void Update(GameTime gameTime)
         {
-            // Despite the name, this value is in seconds.
-            float msec = (float)gameTime.ElapsedGameTime.TotalSeconds;
-            CalculateRoll(msec);
+            float seconds = (float)gameTime.ElapsedGameTime.TotalSeconds;
+            CalculateRoll(seconds);
 
             if (Object.Equals(dstPosition, position))
             {
@@ -82,7 +81,7 @@ namespace Game
 
             Vector3 vectorDif = dstPosition - position;
 
-            Vector3 vectorToMove = walkTarget * WalkingSpeed * msec;
+            Vector3 vectorToMove = walkTarget * WalkingSpeed * seconds;
 
             // Snap to the destination instead of overshooting it on the last step.
             if (vectorToMove.Length() > vectorDif.Length())

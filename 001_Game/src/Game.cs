@@ -113,14 +113,14 @@ namespace Game
 
         private void LoadBuildingClasses()
         {
-            Model oborona = Content.Load<Model>("Buildings/Models/Barn/barn");
+            Model barn = Content.Load<Model>("Buildings/Models/Barn/barn");
             Model tree = Content.Load<Model>("Buildings/Models/Tree/tree");
 
             Effect celShading = Content.Load<Effect>("Effects/StandardEffect");
             Effect previewEffect = Content.Load<Effect>("Effects/PreviewEffect");
 
             buildingManager = new GameObjects.Buildings.BuildingController();
-            buildingManager.AddBuildingClass(new OboraClass(GraphicsDevice, oborona, null, celShading, null));
+            buildingManager.AddBuildingClass(new OboraClass(GraphicsDevice, barn, null, celShading, null));
             buildingManager.AddBuildingClass(new TreeClass(GraphicsDevice, tree, null));
         }
 
@@ -311,24 +311,24 @@ namespace Game
 
             Vector3 moveVector = Vector3.Zero;
 
-            Vector3 cameraRightTarget = camera.GetMoveTarget();
+            Vector3 cameraForwardTarget = camera.GetMoveTarget();
 
             // This is the forward move direction turned 90 degrees about Y, so it gives the
             // sideways (strafe) axis for A and D.
-            Vector3 cameraDownTarget = Vector3.Transform(cameraRightTarget,
+            Vector3 cameraLeftTarget = Vector3.Transform(cameraForwardTarget,
                 Matrix.CreateRotationY(MathHelper.PiOver2));
 
             if (kb.IsKeyDown(Keys.A))
-                moveVector += cameraDownTarget;
+                moveVector += cameraLeftTarget;
             
             if (kb.IsKeyDown(Keys.D))
-                moveVector -= cameraDownTarget;
+                moveVector -= cameraLeftTarget;
 
             if (kb.IsKeyDown(Keys.W))
-                moveVector += cameraRightTarget;
+                moveVector += cameraForwardTarget;
             
             if (kb.IsKeyDown(Keys.S))
-                moveVector -= cameraRightTarget;
+                moveVector -= cameraForwardTarget;
 
             // canThrowDynamite is latched so one right-click throws exactly one stick; the button
             // has to be released before the next throw.

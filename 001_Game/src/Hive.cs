@@ -56,7 +56,6 @@ namespace Game
             : base(buildingClass, position)
         {
             effect = model.Content.Load<Effect>("Effects/CelShader");
-            this.model = model;
             colorMap = model.Content.Load<Texture2D>("dirt");
             bees = new List<Bee>();
 
@@ -76,32 +75,32 @@ namespace Game
         }
 
         /// <summary>
-        /// A single black point that moves one trajectory segment every TT time units.
+        /// A single black point that moves one trajectory segment every segmentTime time units.
         /// </summary>
         public class Bee
         {
-            private long TT = 100;
+            private long segmentTime = 100;
 
             private VertexPositionColor[] point;
             private Effect effect;
             private IModel model;
 
-            private long st;
+            private long segmentElapsed;
             public float rotX;
             public float rotY;
             public float rotZ;
-            public float S;
+            public float scale;
             private Texture2D colorMap;
 
-            int i;
+            int currentPoint;
 
-            public Bee(float rotX, float rotY, float rotZ, float S, int T)
+            public Bee(float rotX, float rotY, float rotZ, float scale, int segmentTime)
             {
-                this.TT = T;
+                this.segmentTime = segmentTime;
                 this.rotX = rotX;
                 this.rotY = rotY;
                 this.rotZ = rotZ;
-                this.S = S;
+                this.scale = scale;
                 model = Game.Instance;
                 effect = model.Content.Load<Effect>("Effects/CelShader");
                 point = new VertexPositionColor[1];
@@ -112,40 +111,40 @@ namespace Game
             public void Draw(GameTime time, Vector3 position)
             {
                 
-                // Ticks are 100 ns, so ticks / 1000 counts tenths of a millisecond; with TT = 100
-                // a segment takes about 10 ms.
-                st += (time.ElapsedGameTime.Ticks / 1000);
+                // Ticks are 100 ns, so ticks / 1000 counts tenths of a millisecond; with segmentTime
+                // = 100 a segment takes about 10 ms.
+                segmentElapsed += (time.ElapsedGameTime.Ticks / 1000);
 
-                if (i >= BaseTrajectory.POINTS_NO)
+                if (currentPoint >= BaseTrajectory.POINTS_NO)
                 {
-                    i = 0;
+                    currentPoint = 0;
                 }
 
-                int next = (i + 1) % BaseTrajectory.POINTS_NO;
+                int next = (currentPoint + 1) % BaseTrajectory.POINTS_NO;
 
                 // Fraction of the current segment covered; it can go slightly above 1 before the
                 // reset below.
-                float ratio = (float)st / TT;
+                float ratio = (float)segmentElapsed / segmentTime;
 
                 Vector3 vector = new Vector3(
-                    BaseTrajectory.trajectory[i].X +
-                    (BaseTrajectory.trajectory[next].X - BaseTrajectory.trajectory[i].X) * ratio,
-                    BaseTrajectory.trajectory[i].Y +
-                    (BaseTrajectory.trajectory[next].Y - BaseTrajectory.trajectory[i].Y) * ratio,
+                    BaseTrajectory.trajectory[currentPoint].X +
+                    (BaseTrajectory.trajectory[next].X - BaseTrajectory.trajectory[currentPoint].X) * ratio,
+                    BaseTrajectory.trajectory[currentPoint].Y +
+                    (BaseTrajectory.trajectory[next].Y - BaseTrajectory.trajectory[currentPoint].Y) * ratio,
                     0); 
 
 
-                if (st >= TT)
+                if (segmentElapsed >= segmentTime)
                 {
-                    st = 0;
-                    ++i;
+                    segmentElapsed = 0;
+                    ++currentPoint;
                 }
 
                 // Order: place on the unit circle, scale, rotate, then move to the hive. The final
                 // offset lifts the bee 8 units and adds a per-bee shift.
                 Matrix wm = Matrix.Identity;
                 wm = wm * Matrix.CreateTranslation(vector);
-                wm = wm * Matrix.CreateScale(this.S);
+                wm = wm * Matrix.CreateScale(this.scale);
                 wm = wm * Matrix.CreateRotationY(rotY);
                 wm = wm * Matrix.CreateRotationX(rotX);
                 wm = wm * Matrix.CreateRotationZ(rotZ);

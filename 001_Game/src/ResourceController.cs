@@ -179,7 +179,7 @@ namespace Game
 
         #endregion
 
-        internal void DecreaseSustainability(int p)
+        internal void DecreaseSustainability(int value)
         {
         }
 
@@ -187,12 +187,12 @@ namespace Game
         /// Method allows to connect energy with the object in some cost time. To make release of the resource the Object 
         /// must do ReleaseElectricity. 
         /// </summary>
-        internal void AllocateElectricity(Object sender, int p)
+        internal void AllocateElectricity(Object sender, int amount)
         {
             // Dictionary.Add throws if the sender already holds an allocation; each sender must
             // release before allocating again.
-            energyAllocation.Add(sender, p);
-            Electricity -= p;
+            energyAllocation.Add(sender, amount);
+            Electricity -= amount;
         }
 
         internal void ReleaseElectricity(object sender)

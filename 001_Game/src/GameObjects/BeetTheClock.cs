@@ -28,13 +28,13 @@ namespace Game.GameObjects
             timeLeft = gameTime;
             // Time is taken off in 0.1 s steps, so the resolution is a tenth of a second.
             oneTenthSecond = new TimeSpan(0, 0, 0, 0, 100);
-            secondStoper = new Notificator(oneTenthSecond, onteTenthSecondPassed, null);
+            secondStoper = new Notificator(oneTenthSecond, oneTenthSecondPassed, null);
             spriteBatch = new SpriteBatch(Game.Instance.GraphicsDevice);
             font = Game.Instance.Content.Load<SpriteFont>("MainFont");
             clockPosition = new Vector2(0, 30);
         }
 
-        private void onteTenthSecondPassed(object sender, EventArgs args)
+        private void oneTenthSecondPassed(object sender, EventArgs args)
         {
             timeLeft -= oneTenthSecond;
         }

@@ -52,9 +52,9 @@ namespace Game.Panels
             int szer = 630 + sickBunny.Width/2;
 
             int x = (Game.Instance.CurrentResolution.X - szer) / 2;
-            Rectangle rect1 = new Rectangle(x, 10, healthyBunny.Width/2, healthyBunny.Height/2);
-            Rectangle rect3 = new Rectangle(x + 130, 70, wskaznik.Width, wskaznik.Height);
-            Rectangle rect5 = new Rectangle(x + 630, 10, sickBunny.Width/2 + 16, sickBunny.Height/2 + 16);
+            Rectangle healthyBunnyRect = new Rectangle(x, 10, healthyBunny.Width/2, healthyBunny.Height/2);
+            Rectangle wskaznikRect = new Rectangle(x + 130, 70, wskaznik.Width, wskaznik.Height);
+            Rectangle sickBunnyRect = new Rectangle(x + 630, 10, sickBunny.Width/2 + 16, sickBunny.Height/2 + 16);
             const int waterWidth = 470;
             int healthyRabbits = BodySupervisor.Instance.NumHealthyRabbits;
             int sickRabbits = BodySupervisor.Instance.NumSickRabbits;
@@ -67,10 +67,10 @@ namespace Game.Panels
             // The healthy share of the 470-pixel bar; for example, 3 healthy and 1 sick gives 352
             // pixels, and the sick part fills the rest.
             int healthyWaterVolume = (int)((float)healthyRabbits / (healthyRabbits + sickRabbits) * waterWidth);
-            Rectangle rect8 = new Rectangle(x + 136, 70+9, healthyWaterVolume, 24);
-            Rectangle rect9 = new Rectangle(x + 136 + healthyWaterVolume, 70+9, waterWidth - healthyWaterVolume, 24);
+            Rectangle healthyWaterRect = new Rectangle(x + 136, 70+9, healthyWaterVolume, 24);
+            Rectangle sickWaterRect = new Rectangle(x + 136 + healthyWaterVolume, 70+9, waterWidth - healthyWaterVolume, 24);
 
-            Rectangle rect10 = new Rectangle(
+            Rectangle crossairRect = new Rectangle(
                 (Game.Instance.CurrentResolution.X - crossair.Width)/2,
                 (Game.Instance.CurrentResolution.Y - crossair.Height)/2,
                 crossair.Width,
@@ -79,12 +79,12 @@ namespace Game.Panels
 
             string text = Game.Instance.Health.ToString();
             spriteBatch.Begin();
-            spriteBatch.Draw(water, rect8, Color.White);
-            spriteBatch.Draw(water2, rect9, Color.White);
-            spriteBatch.Draw(healthyBunny, rect1, Color.White);
-            spriteBatch.Draw(sickBunny, rect5, Color.White);
-            spriteBatch.Draw(wskaznik, rect3, Color.White);
-            spriteBatch.Draw(crossair, rect10, Color.White);
+            spriteBatch.Draw(water, healthyWaterRect, Color.White);
+            spriteBatch.Draw(water2, sickWaterRect, Color.White);
+            spriteBatch.Draw(healthyBunny, healthyBunnyRect, Color.White);
+            spriteBatch.Draw(sickBunny, sickBunnyRect, Color.White);
+            spriteBatch.Draw(wskaznik, wskaznikRect, Color.White);
+            spriteBatch.Draw(crossair, crossairRect, Color.White);
 
             // Drawn first in black, offset by 4 pixels, as a drop shadow under the red text.
             spriteBatch.DrawString(

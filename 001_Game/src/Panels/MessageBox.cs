@@ -58,8 +58,8 @@ namespace Game.Panels
 
       // The inner 513 x 360 panel is placed by PanelPosition; buttons and labels below use
       // coordinates relative to it.
-      Point pos2 = Game.Instance.PanelPosition(513, 360);//base class uses width x height of viewport to hit test its childern
-      Panel messBoxPanel = new Panel( null, null, pos2.X, pos2.Y, 513, 360 );
+      Point panelPosition = Game.Instance.PanelPosition(513, 360);//base class uses width x height of viewport to hit test its childern
+      Panel messBoxPanel = new Panel( null, null, panelPosition.X, panelPosition.Y, 513, 360 );
 
       panel.AddChild(messBoxPanel);
 
@@ -67,11 +67,11 @@ namespace Game.Panels
 
       if (buttons==MessageBoxButtons.Ok)
       {
-        Texture2D goldRageMode = model.Content.Load<Texture2D>("btn_01_wide");
+        Texture2D okTexture = model.Content.Load<Texture2D>("btn_01_wide");
         
         // Centres the button horizontally and puts its bottom 20 pixels above the panel's bottom;
         // a 200 wide, 50 high texture gives x 156, y 290.
-        Button okButton = new Button(this.spriteBatch, goldRageMode, goldRageMode, (513 - goldRageMode.Width)/2, 360 - goldRageMode.Height - 20, goldRageMode.Width, goldRageMode.Height);
+        Button okButton = new Button(this.spriteBatch, okTexture, okTexture, (513 - okTexture.Width)/2, 360 - okTexture.Height - 20, okTexture.Width, okTexture.Height);
         okButton.Font = font;
         okButton.Text = "Ok";
         okButton.MouseClicked+=new MouseHandler(okButton_MouseClicked);

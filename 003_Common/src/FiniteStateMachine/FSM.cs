@@ -241,17 +241,17 @@ namespace FiniteStateMachine
 			Traverse(a);
 		}
 
-		public void AddState(String p)
+		public void AddState(String stateName)
 		{
 			// Hashtable.Add throws on a duplicate state name.
-			states.Add(p, new FSMState(p));
+			states.Add(stateName, new FSMState(stateName));
 		}
 
-		public FSMVariable GetVariable(string p)
+		public FSMVariable GetVariable(string name)
 		{
 			foreach (var item in variables)
 			{
-				if (item.Name == p)
+				if (item.Name == name)
 				{
 					return item;
 				}

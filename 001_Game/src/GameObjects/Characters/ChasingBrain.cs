@@ -41,10 +41,10 @@ namespace Game.GameObjects.Characters
                     body.Brain = new ActiveFuckBrain(TargetBody);
                     // Behind the target: the target's forward +Z rotated by its Y rotation, then
                     // negated.
-                    Vector3 hocker2_dest = -Vector3.Transform(Vector3.UnitZ, Matrix.CreateRotationY(TargetBody.RotationY));
+                    Vector3 behindTarget = -Vector3.Transform(Vector3.UnitZ, Matrix.CreateRotationY(TargetBody.RotationY));
                     // Places this body 2.5 units behind the target on the ground plane, facing the
                     // same way.
-                    body.WorldPosition = TargetBody.WorldPosition2D + 2.5f * hocker2_dest;
+                    body.WorldPosition = TargetBody.WorldPosition2D + 2.5f * behindTarget;
 
                     // Sets the target's height to zero so both sit on the ground.
                     TargetBody.WorldPosition = TargetBody.WorldPosition2D;

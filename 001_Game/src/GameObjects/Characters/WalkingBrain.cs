@@ -109,19 +109,18 @@ namespace Game.GameObjects.Characters
         private void PickNewDestination(IBody body)
         {
             float newX = Controller.Instance.Random * 50f - 25f;
-            float newY = Controller.Instance.Random * 50f - 25f;
+            float newZ = Controller.Instance.Random * 50f - 25f;
 
-            // The destination's Z is used as the second ground axis, since Y is height.
-            newY += _destination.Z;
+            newZ += _destination.Z;
             newX += _destination.X;
 
-            if (newY > 200.0f)
+            if (newZ > 200.0f)
             {
-                newY = 200.0f;
+                newZ = 200.0f;
             }
-            if (newY < -200.0f)
+            if (newZ < -200.0f)
             {
-                newY = -200.0f;
+                newZ = -200.0f;
             }
 
             if (newX > 200.0f)
@@ -133,7 +132,7 @@ namespace Game.GameObjects.Characters
                 newX = -200.0f;
             }
 
-            _destination = new Vector3(newX, 0, newY);
+            _destination = new Vector3(newX, 0, newZ);
             
             // The hop needs rebuilding because its direction and target rotation are fixed when it
             // is constructed.

@@ -11,9 +11,9 @@ namespace Common.FiniteStateMachine
             conditions = new List<FSMCondition>();
         }
 
-        public void AddState(FSMCondition p)
+        public void AddCondition(FSMCondition condition)
         {
-            conditions.Add(p);
+            conditions.Add(condition);
         }
 
         /// <summary>
