@@ -15,12 +15,12 @@ namespace Game
         public const int MAX_ELECTRICITY = 1000;
         public const int MAX_SUSTAINABILITY = 2000;
 
-        private int currentWater = 1000;
+        private int currentWater = MAX_WATER;
         private int currentElectricity;
         /// <summary>
         /// Setters do not clamp, so sustainability and cash can leave the 0..MAX range.
         /// </summary>
-        private int sustainability = 2000;
+        private int sustainability = MAX_SUSTAINABILITY;
         private int cash = 1000;
         private int WATER_UNIT = 1;
         private TimeSpan waterUnitRespawnTime = new TimeSpan(0, 0, 0, 0, 200);

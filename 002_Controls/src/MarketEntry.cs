@@ -61,8 +61,8 @@ namespace Controls
                 horizontalOffset += QUANTITY_WIDTH;
                 buyButton.Left = horizontalOffset;
                 buyButton.Top = 0;
-                buyButton.Width = 40;
-                buyButton.Height = 40;
+                buyButton.Width = PRODUCT_ICON_SIZE;
+                buyButton.Height = PRODUCT_ICON_SIZE;
                 buyButton.MouseClicked += delegate(object sender, MouseState state, Microsoft.Xna.Framework.Ray r, Vector3 v)
                 {
                     BuyAction();
@@ -87,8 +87,8 @@ namespace Controls
                 horizontalOffset += 100;
                 sellButton.Left = horizontalOffset;
                 sellButton.Top = 0;
-                sellButton.Width = 40;
-                sellButton.Height = 40;
+                sellButton.Width = PRODUCT_ICON_SIZE;
+                sellButton.Height = PRODUCT_ICON_SIZE;
                 sellButton.MouseClicked += delegate(object sender, MouseState state, Microsoft.Xna.Framework.Ray r, Vector3 v)
                 {
                     SellAction();

@@ -42,9 +42,9 @@ namespace Game.GameObjects
         private void DisplayStatus()
         {
             int balance = ResourceController.Instance.Cash;
-            // Sustainability is divided by 2000; a result above 0.5 (raw above 1000) ranks the
-            // player as an ecofarmer.
-            float sustainability = (float)ResourceController.Instance.Sustainability / 2000.0f;
+            // Sustainability is divided by MAX_SUSTAINABILITY (2000); a result above 0.5 (raw above
+            // 1000) ranks the player as an ecofarmer.
+            float sustainability = (float)ResourceController.Instance.Sustainability / ResourceController.MAX_SUSTAINABILITY;
 
             // Score is the scaled sustainability times cash; for example, 0.75 * 1000 gives 750.
             int score = (int)Math.Round(sustainability * balance);

@@ -50,7 +50,7 @@ namespace Game.GameObjects
 
             // The angle wraps after one full turn (2π) so it stays small; the reset to 0 instead
             // of subtracting 2π causes a tiny jump.
-            if (_heartRotY > 6.2831855f)
+            if (_heartRotY > MathHelper.TwoPi)
             {
                 _heartRotY = 0;
             }

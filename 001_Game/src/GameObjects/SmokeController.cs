@@ -147,7 +147,7 @@ namespace Game.GameObjects
                 // Index in 0..499. The piece chosen may be in any mode, and ActiveSmokePieces
                 // stays capped at 500.
                 smoke[(int)Math.Round(randomizer.NextDouble() * (MAX_SMOKE_PIECES - 1))].Enabled = false;
-                ResourceController.Instance.Sustainability += 3;
+                ResourceController.Instance.Sustainability += Constants.SMOKE_PIECE_IMPACT;
             }
             int index = FindFirstDisabled();
 
@@ -160,7 +160,7 @@ namespace Game.GameObjects
             smoke[index].CurveLength = interpolators[index].CurveLength;
             smoke[index].TravelSpeed = smoke[index].CurveLength / (float)smokeTravelTime.TotalMilliseconds;
             smoke[index].PositionAtCurve = 0;
-            ResourceController.Instance.Sustainability -= 3;
+            ResourceController.Instance.Sustainability -= Constants.SMOKE_PIECE_IMPACT;
         }
 
         /// <summary>
@@ -255,7 +255,7 @@ namespace Game.GameObjects
                         {
                             p.Enabled = false;
                             ActiveSmokePieces = ActiveSmokePieces - 1;
-                            ResourceController.Instance.Sustainability += 3;
+                            ResourceController.Instance.Sustainability += Constants.SMOKE_PIECE_IMPACT;
                         }
                         p.Position = interpolators[i].GetPointAtNormalizedDistance(p.PositionAtCurve);
                         p.Scale = (float)Math.Sin(((p.Position.Y - p.StartPosition.Y) / p.Destination.Y) * (Math.PI / 2)) * 10;
