@@ -36,7 +36,7 @@ namespace Controls
 
             // The icon is scaled to the background height keeping its aspect ratio, then inset.
             // Example: a 64x32 icon on a 48 px background gets 86x43.
-            iconPosition = new Rectangle(ScreenPosition.X + 10, ScreenPosition.Y+5, (int)(icon.Width * ((float)graphicsNormal.Height/ (float)icon.Height)) - 10, graphicsNormal.Height - 5);
+            iconPosition = new Rectangle(ScreenPosition.X + 10, ScreenPosition.Y+5, (int)(icon.Width * ((float)graphicsNormal.Height / icon.Height)) - 10, graphicsNormal.Height - 5);
             String valueText = "$" + this.value.ToString();
             // Only the measured height is used, to centre the count vertically.
             Vector2 valueTextSize = font.MeasureString(valueText);

@@ -112,7 +112,7 @@ namespace Controls
         private int GetPagesCount()
         {
             //I want to get float number(2/3 instead of integer 2/3 = 0
-            return (int)Math.Ceiling(((float)(childrenOnList) / (float)itemsPerPage));
+            return (int)Math.Ceiling((float)childrenOnList / itemsPerPage);
         }
 
         /// <summary>

@@ -57,13 +57,13 @@ namespace Game.Panels
 
             // sustainability gauge
             susHand = Game.Instance.Content.Load<Texture2D>("Backgrounds/gauge_sus");
-            susHandOrigin = new Vector2((float)(susHand.Width / 2), (float)(susHand.Height / 2));
+            susHandOrigin = new Vector2(susHand.Width / 2, susHand.Height / 2);
             // Pixel offsets place each hand's pivot over its dial on the background texture.
             susHandPosition = new Rectangle(Left + 129, Top + 245, susHand.Width, susHand.Height);
 
             // power gauge
             powHand = Game.Instance.Content.Load<Texture2D>("Backgrounds/gauge_pow");
-            powHandOrigin = new Vector2((float)(powHand.Width / 2), (float)(powHand.Height / 2));
+            powHandOrigin = new Vector2(powHand.Width / 2, powHand.Height / 2);
             powHandPosition = new Rectangle(Left + 158, Top + 93, powHand.Width, powHand.Height);
 
             Height = background.Height;
@@ -72,8 +72,8 @@ namespace Game.Panels
             susHandRotation = (float) Math.PI / 2;
             // With MAX_SUSTAINABILITY 2000, one unit turns the hand about 0.00195 rad; the full
             // 2000 gives MAX_HAND_ROTATION.
-            RADIANS_PER_SUSTAINABILITY_UNIT = MAX_HAND_ROTATION / (float) ResourceController.MAX_SUSTAINABILITY; 
-            RADIANS_PER_POWER_UNIT = MAX_HAND_ROTATION / (float) ResourceController.MAX_ELECTRICITY;
+            RADIANS_PER_SUSTAINABILITY_UNIT = MAX_HAND_ROTATION / ResourceController.MAX_SUSTAINABILITY; 
+            RADIANS_PER_POWER_UNIT = MAX_HAND_ROTATION / ResourceController.MAX_ELECTRICITY;
 
         }
 

@@ -34,7 +34,7 @@ namespace Common
 
             float dot = Vector3.Dot(diffNorm, d);
             Vector3 c = a + diffNorm * dot;
-            return ((c - p)).Length();
+            return (c - p).Length();
         }
 
         public static bool PointInTriangle(Vector3 A, Vector3 B, Vector3 C, Vector3 P)
@@ -51,12 +51,11 @@ namespace Common
 
             // Same-side tests: p must lie on the inner side of edge AC, AB and BC in turn. Points
             // on an edge count as inside because of the >= comparisons.
-            bool a = (
+            return (
                 Vector3.Dot(Vector3.Cross(v0, v1), Vector3.Cross(v0, v2)) >= 0
                 && Vector3.Dot(Vector3.Cross(v1, v0), Vector3.Cross(v1, v2)) >= 0
                 && Vector3.Dot(Vector3.Cross(BC, AB), Vector3.Cross(BC, BP)) >= 0
             );
-            return a;
         }
 
         public static bool PointInAlignedQuad(Vector2 leftUpper, Vector2 rightBottom, Vector2 p)

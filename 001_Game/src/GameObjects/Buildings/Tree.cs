@@ -28,11 +28,9 @@ namespace Game.GameObjects.Buildings
 
         protected override Matrix GetWorldMatrix()
         {
-            Matrix _worldMatrix = base.GetWorldMatrix();
             // Rotation comes first, then scale, then the base placement, so the tilt is applied
             // around the model origin.
-            _worldMatrix = rotationMatrix * scaleMatrix * _worldMatrix;
-            return _worldMatrix;
+            return rotationMatrix * scaleMatrix * base.GetWorldMatrix();
         }
 
         public override void Release()
