@@ -117,7 +117,7 @@ namespace Tests
             {
                 BuildingController trees = new BuildingController();
                 BaseBuilding tree = game.GetBuildingManager().FindBuildingClass("Tree").CreateBuilding(Vector3.Zero);
-                trees.AddBuilding(tree, 9);
+                trees.AddBuilding(tree, LayerID.Buildings);
                 Camera camera = new Camera(new Vector3(-15, 0, 4), game.GetGroundObject(), trees);
                 float radius = ((BoundingSphere)((Dictionary<string, object>)tree.BuildingClass.BuildingModel.Tag)["BoundingSphere"]).Radius;
                 for (int i = 0; i < 60; i++)
@@ -134,7 +134,7 @@ namespace Tests
                 Assert.False(trees.CheckCollision(new Vector3(radius * 2, 0, 0), out normal, out with));
                 Assert.True(camera.Position.X > 0, "passed the tree: " + camera.Position + " r " + radius);
                 Assert.True(Math.Abs(camera.Position.Z) > 2, "slid sideways");
-                trees.RemoveBuilding(tree, 9);
+                trees.RemoveBuilding(tree, LayerID.Buildings);
             });
         }
 

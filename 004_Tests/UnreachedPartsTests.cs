@@ -319,7 +319,7 @@ namespace Tests
                 int electricity = resources.Electricity;
                 BaseBuilding windmill = new WiatrakClass(game.GraphicsDevice, game.Content.Load<Model>("Buildings/Models/Barn/barn"), null, null, null)
                     .CreateBuilding(new Vector3(-230, 0, -230));
-                game.GetBuildingManager().AddBuilding(windmill, 9);
+                game.GetBuildingManager().AddBuilding(windmill, LayerID.Buildings);
                 Boom boom = new Boom(windmill);
                 for (int i = 0; i < 60 && GameTests.Field<List<BaseBuilding>>(game.GetBuildingManager(), "buildings").Contains(windmill); i++)
                     game.RunOneFrame();

@@ -157,7 +157,7 @@ namespace Game
                 // The class is looked up by name on every pass; if "Tree" were not registered, b
                 // would be null and CreateBuilding would throw.
                 BuildingClass b = buildingManager.FindBuildingClass("Tree");
-                buildingManager.AddBuilding(b.CreateBuilding(treesPositions[i]), 9);
+                buildingManager.AddBuilding(b.CreateBuilding(treesPositions[i]), LayerID.Buildings);
             }
         }
 
@@ -665,12 +665,12 @@ namespace Game
 
             // Fixed barn position; the y value is hard-coded and not read from the ground height.
             BaseBuilding bb = barn.CreateBuilding(new Vector3(-142.7892f, 1.0356201f, -193.6624f));
-            buildingManager.AddBuilding(bb, 9);
+            buildingManager.AddBuilding(bb, LayerID.Buildings);
 
             BuildingClass tree = buildingManager.FindBuildingClass("Tree");
 
             float y = ground.GetHeight(-100, -150);
-            buildingManager.AddBuilding(tree.CreateBuilding(new Vector3(-100, y, -150)), 9);
+            buildingManager.AddBuilding(tree.CreateBuilding(new Vector3(-100, y, -150)), LayerID.Buildings);
         }
 
         public Ground GetGroundObject()

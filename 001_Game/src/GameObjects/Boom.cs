@@ -40,7 +40,7 @@ namespace Game.GameObjects
         {
             // Remove the effect first so it is no longer drawn once the building is gone.
             Controller.Instance.LayerManager.RemoveGameObject(this, LayerID.Buildings);
-           Game.Instance.GetBuildingManager().RemoveBuilding(buildingToRemove, 9);
+           Game.Instance.GetBuildingManager().RemoveBuilding(buildingToRemove, LayerID.Buildings);
             // Disabling the notificator keeps it from calling RemoveBuilding again for the same
             // building.
             timeToDemolish.Enabled = false;

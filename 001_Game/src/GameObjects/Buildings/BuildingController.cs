@@ -30,16 +30,16 @@ namespace Game.GameObjects.Buildings
             return buildingClasses;
         }
 
-        public void AddBuilding(BaseBuilding building, int layer)
+        public void AddBuilding(BaseBuilding building, LayerID layer)
         {
             buildings.Add(building);
-            Game.Instance.LayerManager.AddGameObject(building, (LayerID)layer);
+            Game.Instance.LayerManager.AddGameObject(building, layer);
         }
 
-        public void RemoveBuilding(BaseBuilding building, int layer)
+        public void RemoveBuilding(BaseBuilding building, LayerID layer)
         {
             buildings.Remove(building);
-            Game.Instance.LayerManager.RemoveGameObject(building, (LayerID)layer);
+            Game.Instance.LayerManager.RemoveGameObject(building, layer);
         }
 
         public bool CheckCollision(Vector3 position, out Vector3 normal, out ICollisionable with)
